@@ -211,6 +211,8 @@ namespace MaterialToolkit
             }
 
             IList<Task> tasks = new List<Task>();
+            tasks.Add(this.QueryDatabase(_textures));
+            tasks.Add(this.QueryLocal(_textures, perforceService));
 
             try
             {
