@@ -19,10 +19,12 @@ namespace MaterialToolkit.Tests
     /// </summary>
     internal sealed class TestBranch : IDisposable
     {
+        private readonly string _root;
+
         public TestBranch()
         {
-            this.Root = Path.Combine(Path.GetTempPath(), "materialtoolkit-" + Path.GetRandomFileName()).ToLower();
-            string workspace = Path.Combine(this.Root, "workspace");
+            this._root = Path.Combine(Path.GetTempPath(), "materialtoolkit-" + Path.GetRandomFileName()).ToLower();
+            string workspace = Path.Combine(this._root, "workspace");
             this.Branch = new Branch(
                 "dev", Path.Combine(workspace, "assets"), Path.Combine(workspace, "export") + Path.DirectorySeparatorChar, new Project());
             Directory.CreateDirectory(this.Branch.Export);
@@ -39,8 +41,6 @@ namespace MaterialToolkit.Tests
             Environment.SetEnvironmentVariable("RS_TOOLSROOT", Path.Combine(tools, "stubs", "tools"));
         }
 
-        public string Root { get; private set; }
-
         public IBranch Branch { get; private set; }
 
         public PerforceService Perforce { get; private set; }
@@ -49,7 +49,7 @@ namespace MaterialToolkit.Tests
 
         public string GetPath(string relativePath)
         {
-            return Path.Combine(this.Root, relativePath);
+            return Path.Combine(this._root, relativePath);
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace MaterialToolkit.Tests
 
         public void Dispose()
         {
-            Directory.Delete(this.Root, true);
+            Directory.Delete(this._root, true);
         }
 
         /// <summary>
