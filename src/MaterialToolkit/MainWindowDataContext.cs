@@ -54,7 +54,7 @@ namespace MaterialToolkit
         /// <summary>
         /// The number of texture conversion processes that have exited.
         /// </summary>
-        private uint _textureConversionsCompleted;
+        private int _textureConversionsCompleted;
 
         private object _locallyModifiedScenesLock = new Object();
         private IList<Scene> _locallyModifiedScenes;
@@ -170,7 +170,7 @@ namespace MaterialToolkit
             }
 
             // Remove any scenes that the textures are no longer a part of.
-            ISet<String> requiredScenes = _textures.SelectMany(item => item.DatabaseScenes).ToSet();
+            ISet<String> requiredScenes = new HashSet<String>(_textures.SelectMany(item => item.DatabaseScenes), StringComparer.InvariantCultureIgnoreCase);
             requiredScenes.AddRange(_textures.SelectMany(item => item.LocalScenes));
             IList<SceneViewModel> scenesToRemove = new List<SceneViewModel>();
             foreach (SceneViewModel scene in _scenes)
@@ -236,7 +236,7 @@ namespace MaterialToolkit
             ISet<String> existingScenes = _scenes.Select(item => item.Filepath.ToLower()).ToSet();
             foreach (String scene in scenes)
             {
-                if (!existingScenes.Contains(scene))
+                if (!existingScenes.Contains(scene.ToLower()))
                 {
                     _scenes.Add(new SceneViewModel(scene));
                 }
@@ -425,12 +425,13 @@ namespace MaterialToolkit
                         String fileSpec = String.Format("{0}....xml", _branch.Export);
                         IList<String> checkedoutFiles = perforceService.GetCheckedOutFiles(new[] { fileSpec });
 
-                        _locallyModifiedScenes = new List<Scene>();
+                        IList<Scene> locallyModifiedScenes = new List<Scene>();
                         foreach (String scene in checkedoutFiles.Intersect(scenesInDatabase))
                         {
                             Scene locallyModifiedScene = new Scene(tree, treeHelper, scene, LoadOptions.All, true);
-                            _locallyModifiedScenes.Add(locallyModifiedScene);
+                            locallyModifiedScenes.Add(locallyModifiedScene);
                         }
+                        _locallyModifiedScenes = locallyModifiedScenes;
                     }
                 }
             }
@@ -527,10 +528,14 @@ namespace MaterialToolkit
         #region Event Handler
         private void TextureConvertProcess_Exited(Object sender, EventArgs e)
         {
-            _textureConversionsCompleted++;
-
-            if (_textureConversionsCompleted == _textureConversions.Count)
+            if (System.Threading.Interlocked.Increment(ref _textureConversionsCompleted) == _textureConversions.Count)
             {
+                if (_textureConversions.Any(item => item.ExitCode != 0))
+                {
+                    this.AbortConversion();
+                    return;
+                }
+
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.FileName = Environment.ExpandEnvironmentVariables(_pipelineConvertExe);
                 info.Arguments = string.Join(" ", this.Scenes.Where(item => item.Convert == true).Select(item => "\"" + Path.ChangeExtension(item.Filepath, "zip") + "\""));

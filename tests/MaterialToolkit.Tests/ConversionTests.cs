@@ -31,6 +31,10 @@ namespace MaterialToolkit.Tests
 
                 branch.DataContext.Scenes.Single(item => item.Filepath == uncontained).Convert = true;
                 Assert.Equal("Conversion failed.", branch.ConvertLocally());
+
+                branch.DataContext.Scenes.Single(item => item.Filepath == uncontained).Convert = false;
+                File.Delete(colour);
+                Assert.Equal("Conversion failed.", branch.ConvertLocally());
             }
         }
 

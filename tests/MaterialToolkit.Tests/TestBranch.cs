@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using MaterialToolkit.Commands;
 using RSG.Base.Configuration;
 using RSG.Base.Configuration.Services;
@@ -99,6 +100,23 @@ namespace MaterialToolkit.Tests
         }
 
         /// <summary>
+        /// Starts the work as the window does: its continuations run one at a time, as on the window's thread.
+        /// </summary>
+        public static Task OneAtATime(Func<Task> start)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new OneAtATimeContext());
+            try
+            {
+                return start();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        /// <summary>
         /// A material element with the elements inside it.
         /// </summary>
         public static string Material(params string[] elements)
@@ -112,6 +130,25 @@ namespace MaterialToolkit.Tests
         public static string Texture(string type, string path)
         {
             return String.Format("<texture type=\"{0}\" path=\"{1}\" />", type, path);
+        }
+
+        /// <summary>
+        /// Runs each posted continuation on the thread pool, one at a time across every instance.
+        /// </summary>
+        private sealed class OneAtATimeContext : SynchronizationContext
+        {
+            private static readonly object _lock = new object();
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                ThreadPool.QueueUserWorkItem(item =>
+                {
+                    lock (_lock)
+                    {
+                        callback(state);
+                    }
+                });
+            }
         }
     }
 }

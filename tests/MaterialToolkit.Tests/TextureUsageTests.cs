@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -56,6 +57,42 @@ namespace MaterialToolkit.Tests
                     new[] { sub, Path.Combine(textures, "sub.tif") },
                     vms[4].ExportPaths.SelectMany(item => new[] { item.Key, item.Value }));
                 Assert.Equal(new[] { stored, local }, branch.DataContext.Scenes.Select(item => item.Filepath));
+            }
+        }
+
+        [Fact]
+        public async Task AddTexturesWhileAnotherAdditionRunsFindsEverySceneAndListsItOnce()
+        {
+            using (TestBranch branch = new TestBranch())
+            {
+                string first = branch.WriteTexture("f.tif");
+                string second = branch.WriteTexture("s.tif");
+                string materials = Material(Texture("Diffuse", first), Texture("Bump", second));
+                // The server names the stored scene in mixed case; both additions find it there.
+                string stored = branch.WriteScene("store/Stored.xml", materials);
+                string loaded = branch.WriteScene("workspace/export/a.xml", materials);
+                // The second checked-out scene is a pipe: loading it waits until the writer writes it.
+                string waiting = branch.GetPath("workspace/export/b.xml");
+                Process.Start("mkfifo", waiting).WaitForExit();
+                branch.Perforce.EditFiles(new[] { loaded, waiting });
+                ProcessStartInfo writerInfo = new ProcessStartInfo("sh", "-c \"exec 3>$0; echo; cat >&3\" " + waiting);
+                writerInfo.UseShellExecute = false;
+                writerInfo.RedirectStandardInput = true;
+                writerInfo.RedirectStandardOutput = true;
+                Process writer = Process.Start(writerInfo);
+
+                Task firstAddition = OneAtATime(() => branch.DataContext.AddTextures(new[] { first }, branch.Perforce));
+                // The writer has opened the pipe once the first addition is loading it.
+                writer.StandardOutput.ReadLine();
+                Task secondAddition = OneAtATime(() => branch.DataContext.AddTextures(new[] { second }, branch.Perforce));
+                // The second addition waits for the first to load the checked-out scenes.
+                await Task.WhenAny(secondAddition, Task.Delay(500));
+                writer.StandardInput.Write("<scene>" + materials + "</scene>");
+                writer.StandardInput.Close();
+                await Task.WhenAll(firstAddition, secondAddition);
+
+                Assert.All(branch.DataContext.Textures, vm => Assert.Equal(new[] { loaded, waiting }, vm.LocalScenes));
+                Assert.Equal(new[] { stored, loaded, waiting }, branch.DataContext.Scenes.Select(item => item.Filepath));
             }
         }
 

@@ -100,6 +100,18 @@ namespace MaterialToolkit.Commands
             perforceService.RevertUnchangedFiles(textureExportPaths);
             IList<string> modifiedTextures = perforceService.GetCheckedOutFiles(textureExportPaths);
 
+            // A texture that failed to export must not be submitted or converted, so stop and let the user know
+            Process failedExport = exportProcesses.FirstOrDefault(item => item.ExitCode != 0);
+            if (failedExport != null)
+            {
+                string exportError =
+                    String.Format("A problem occurred while exporting the textures, so nothing was submitted or " +
+                    "queued on the asset builder.\n\nThe {0} process returned a non-zero return code: {1}.\n\n{2}",
+                    failedExport.StartInfo.FileName, failedExport.ExitCode, failedExport.StartInfo.Arguments);
+                messageService.Show(exportError, "Texture Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
+
             // If there are texture that are modified and need to be submitted as other programs may be relying on
             // the versions we export we need to let the user know
             if (modifiedTextures.Any())
