@@ -142,9 +142,9 @@ namespace MaterialToolkit.Commands
                     return;
                 }
 
-                int changelit = perforceService.CreateChangelist("Material toolkit texture auto submit");
-                perforceService.MoveFilesIntoChangelist(modifiedTextures, changelit);
-                perforceService.SubmitChangelist(changelit);
+                int changelist = perforceService.CreateChangelist("Material toolkit texture auto submit");
+                perforceService.MoveFilesIntoChangelist(modifiedTextures, changelist);
+                perforceService.SubmitChangelist(changelist);
             }
 
             // Now ask the user if they are sure they want to queue containers to convert on the asset builders.
