@@ -327,29 +327,29 @@ namespace MaterialToolkit
                 IList<TexturePair> pairs = await service.GetTexturePairsAsync(vms.Keys);
                 foreach (TexturePair pair in pairs)
                 {
-                    String exportPath1;
-                    String exportPath2;
+                    String sourcePath;
+                    String exportPath;
                     if (!String.IsNullOrEmpty(pair.AlphaTexturePath))
                     {
-                        exportPath1 = String.Format("{0}+{1}", pair.TexturePath, pair.AlphaTexturePath);
-                        exportPath2 = Path.Combine(_branch.Assets, "maps", "textures", string.Format("{0}{1}.tif", Path.GetFileNameWithoutExtension(pair.TexturePath), Path.GetFileNameWithoutExtension(pair.AlphaTexturePath)));
+                        sourcePath = String.Format("{0}+{1}", pair.TexturePath, pair.AlphaTexturePath);
+                        exportPath = Path.Combine(_branch.Assets, "maps", "textures", string.Format("{0}{1}.tif", Path.GetFileNameWithoutExtension(pair.TexturePath), Path.GetFileNameWithoutExtension(pair.AlphaTexturePath)));
                     }
                     else
                     {
-                        exportPath1 = pair.TexturePath;
-                        exportPath2 = Path.Combine(_branch.Assets, "maps", "textures", Path.GetFileNameWithoutExtension(pair.TexturePath) + ".tif");
+                        sourcePath = pair.TexturePath;
+                        exportPath = Path.Combine(_branch.Assets, "maps", "textures", Path.GetFileNameWithoutExtension(pair.TexturePath) + ".tif");
                     }
 
                     TextureViewModel first;
                     if (vms.TryGetValue(pair.TexturePath.ToLower(), out first))
                     {
-                        first.AddExportPath(exportPath1, exportPath2);
+                        first.AddExportPath(sourcePath, exportPath);
                     }
 
                     TextureViewModel second;
                     if (!String.IsNullOrEmpty(pair.AlphaTexturePath) && vms.TryGetValue(pair.AlphaTexturePath.ToLower(), out second))
                     {
-                        second.AddExportPath(exportPath1, exportPath2);
+                        second.AddExportPath(sourcePath, exportPath);
                     }
                 }
 
@@ -491,9 +491,9 @@ namespace MaterialToolkit
                         if (String.Equals(absolutePath1, filename, StringComparison.InvariantCultureIgnoreCase) ||
                             String.Equals(absolutePath2, filename, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            String joinedSourcePath1 = String.Format("{0}+{1}", absolutePath1, absolutePath2);
-                            String joinedExportPath1 = Path.Combine(_branch.Assets, "maps", "textures", string.Format("{0}{1}.tif", Path.GetFileNameWithoutExtension(absolutePath1), Path.GetFileNameWithoutExtension(absolutePath2)));
-                            yield return new KeyValuePair<String, String>(joinedSourcePath1, joinedExportPath1);
+                            String joinedSourcePath = String.Format("{0}+{1}", absolutePath1, absolutePath2);
+                            String joinedExportPath = Path.Combine(_branch.Assets, "maps", "textures", string.Format("{0}{1}.tif", Path.GetFileNameWithoutExtension(absolutePath1), Path.GetFileNameWithoutExtension(absolutePath2)));
+                            yield return new KeyValuePair<String, String>(joinedSourcePath, joinedExportPath);
                         }
                         i++;
                         continue;
@@ -506,9 +506,9 @@ namespace MaterialToolkit
                         if (String.Equals(absolutePath1, filename, StringComparison.InvariantCultureIgnoreCase) ||
                             String.Equals(absolutePath2, filename, StringComparison.InvariantCultureIgnoreCase))
                         {
-                            String joinedSourcePath1 = String.Format("{0}+{1}", absolutePath2, absolutePath1);
-                            String joinedExportPath1 = Path.Combine(_branch.Assets, "maps", "textures", string.Format("{0}{1}.tif", Path.GetFileNameWithoutExtension(absolutePath2), Path.GetFileNameWithoutExtension(absolutePath1)));
-                            yield return new KeyValuePair<String, String>(joinedSourcePath1, joinedExportPath1);
+                            String joinedSourcePath = String.Format("{0}+{1}", absolutePath2, absolutePath1);
+                            String joinedExportPath = Path.Combine(_branch.Assets, "maps", "textures", string.Format("{0}{1}.tif", Path.GetFileNameWithoutExtension(absolutePath2), Path.GetFileNameWithoutExtension(absolutePath1)));
+                            yield return new KeyValuePair<String, String>(joinedSourcePath, joinedExportPath);
                         }
                         i++;
                         continue;
