@@ -22,7 +22,6 @@ namespace MaterialToolkit
     public class MainWindowDataContext : NotifyPropertyChangedBase
     {
         #region Fields
-        // Fields
         private const string _pipelineConvertExe = @"%RS_TOOLSROOT%\ironlib\lib\RSG.Pipeline.Convert.exe";
 
         public const string TextureExportExe = @"%RS_TOOLSROOT%\ironlib\bin\TextureExport.exe";
@@ -300,7 +299,7 @@ namespace MaterialToolkit
                 _convertProcess.Kill();
             }
 
-            this.StatusText = string.Format("Conversion failed.");
+            this.StatusText = "Conversion failed.";
             NotifyPropertyChanged("ConversionInProgress", "NoConversionInProgress");
         }
 
@@ -461,7 +460,7 @@ namespace MaterialToolkit
             {
                 foreach (TextureDef texDef in materialDef.Textures)
                 {
-                    string @absolutePath = Path.GetFullPath(texDef.FilePath);
+                    string absolutePath = Path.GetFullPath(texDef.FilePath);
                     if (string.Equals(absolutePath, texture, StringComparison.InvariantCultureIgnoreCase))
                     {
                         materials.Add(materialDef);
@@ -538,7 +537,7 @@ namespace MaterialToolkit
 
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.FileName = Environment.ExpandEnvironmentVariables(_pipelineConvertExe);
-                info.Arguments = string.Join(" ", this.Scenes.Where(item => item.Convert == true).Select(item => "\"" + Path.ChangeExtension(item.Filepath, "zip") + "\""));
+                info.Arguments = string.Join(" ", this.Scenes.Where(item => item.Convert).Select(item => "\"" + Path.ChangeExtension(item.Filepath, "zip") + "\""));
                 _convertProcess = new Process();
                 _convertProcess.StartInfo = info;
                 _convertProcess.EnableRaisingEvents = true;
