@@ -79,7 +79,7 @@ namespace MaterialToolkit.Commands
             foreach (KeyValuePair<string, string> textureToExport in texturesToExport)
             {
                 Process texExport = new Process();
-                texExport.StartInfo.FileName = Environment.ExpandEnvironmentVariables("%RS_TOOLSROOT%\\ironlib\\bin\\TextureExport.exe");
+                texExport.StartInfo.FileName = Environment.ExpandEnvironmentVariables(MainWindowDataContext.TextureExportExe);
                 texExport.StartInfo.Arguments = String.Format("-input=\"{0}\" -output=\"{1}\"", textureToExport.Key, textureToExport.Value);
                 texExport.StartInfo.CreateNoWindow = true;
                 exportProcesses.Add(texExport);
